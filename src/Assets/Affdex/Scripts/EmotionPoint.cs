@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+namespace Affdex
+{
+    public struct EmotionPoint
+    {
+        [MarshalAs(UnmanagedType.I4)]
+        public Emotions emotion;
+        public float value;
+    }
+}

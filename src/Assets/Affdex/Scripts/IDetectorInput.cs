@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Affdex
+{
+    public interface IDetectorInput
+    {
+        Texture Texture { get; }
+    }
+}

@@ -1,0 +1,388 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Security.Policy;
+using Affdex;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Diagnostics;
+using UnityEngine.SceneManagement;
+
+public class alegriamapa : Affdex.ImageResultsListener {
+	public Text textArea;
+	public AudioClip sound;
+	public int facelost = 0;
+	public int error = 0;
+	public int contador = 0;
+	public Text pontos;	
+	public AudioSource soundTarget;
+	public AudioClip clipTarget;
+	private AudioSource[] allAudioSources;
+	public float Alegria;
+	public float Tristeza;
+	public float Desgosto;
+	public float Raiva;
+	public float Medo;
+	public float Surpresa;
+	public string Paciente;
+	private Image myImageComponent;
+	private Image myImageComponent2;
+	private Image banana1;
+	private Image banana2;
+	private Image banana3;
+	private Image banana4;
+	private Image banana5;
+	private Image banana6;
+	private Image macaco1;
+	private Image macaco2;
+	private Image macaco3;
+	private Image macaco4;
+	private Image macaco5;
+	private Image macaco6;
+
+	public Sprite imagem_alegria;
+	public Sprite imagem_raiva;
+	public Sprite imagem_desgosto;
+	public Sprite imagem_surpresa;
+	public Sprite imagem_tristeza;
+	public Sprite imagem_medo;
+	public Sprite imagem_neutro;
+	public Sprite macaco;
+	public Sprite transparencia;
+	string cena;
+	private string AlegriaData;
+	private string TristezaData;
+	private string SurpresaData;
+	private string DesgostoData;
+	private string MedoData;
+	private string RaivaData;
+	private string EmocaoData;
+
+	public float smile1;
+	public float inerbrow1;
+	public float browise1;
+	public float nose1;
+	public float uperlip1;
+	public float lipcorner1;
+	public float chinrise1;
+	public float lippuker1;
+	public float lippress1;
+	public float lipsucks1;
+	public float moutopen1;
+	public float smike1;
+	public float eyeclose1;
+	public float atention1;
+	public string smile;
+	public string inerbrow ;
+	public string browise;
+	public string nose;
+	public string uperlip;
+	public string lipcorner;
+	public string chinrise;
+	public string lippuker;
+	public string lippress;
+	public string lipsucks;
+	public string moutopen ;
+	public string smike;
+	public string eyeclose;
+	public string atention;
+	int limiar=0;
+	public string nome = string.Empty;
+	[SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
+	[SerializeField] private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+	public Affdex.FeaturePoint[] featurePointsList;
+
+	AudioSource source {
+		get {
+			return GetComponent<AudioSource>();
+		}
+	}
+
+	void StopAllAudio() {
+		//when we call this,allAudioSources get all the object in the scene that are an audiosource.
+		allAudioSources = GameObject.FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+		foreach(AudioSource audioS in allAudioSources) {
+			// Audiosource.Stop will make the current sound stop
+			audioS.Stop();
+		}
+	}
+
+
+	void playSound(string ss) {
+		string alvo = ss;
+
+		if (alvo == "dalegria") {
+			clipTarget = (AudioClip)Resources.Load("sounds/dica-alegria");
+			soundTarget.clip = clipTarget;
+			soundTarget.loop = false;
+			soundTarget.playOnAwake = false;
+			soundTarget.Play();
+		}
+
+	}
+
+	IEnumerator Post(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData , string MedoData, string Paciente) {
+		WWWForm form = new WWWForm();
+		form.AddField ("entry.281780547", AlegriaData);
+		form.AddField ("entry.1302760539", TristezaData);
+		form.AddField ("entry.449416885", RaivaData);
+		form.AddField ("entry.1957615241", MedoData);
+		form.AddField ("entry.984058106", DesgostoData);
+		form.AddField ("entry.2049552934", SurpresaData);
+		form.AddField ("entry.1143935789", Paciente);
+		byte[] rawData = form.data;
+		WWW www = new WWW(BASE_URL, rawData);
+		yield return www;
+	}
+
+	IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData , string MedoData, string EmocaoData,string Paciente, string smile, string inerbrow, string browise, string nose, string uperlip, string lipcorner, string chinrise, string lippuker, string lippress, string moutopen, string smike,string eyeclose,string atention, string lipsucks) {
+		WWWForm form = new WWWForm();
+		form.AddField ("alegria", AlegriaData);
+		form.AddField ("tristeza", TristezaData);
+		form.AddField ("raiva", RaivaData);
+		form.AddField ("medo", MedoData);
+		form.AddField ("desgosto", DesgostoData);
+		form.AddField ("surpresa", SurpresaData);
+		form.AddField ("emocao", EmocaoData);
+		form.AddField ("paciente", Paciente);
+		form.AddField ("smile", smile);
+		form.AddField ("inerbrow", inerbrow);
+		form.AddField ("browise", browise);
+		form.AddField ("nose", nose);
+		form.AddField ("uperlip", uperlip);
+		form.AddField ("lipcorner", lipcorner);
+		form.AddField ("chinrise", chinrise);
+		form.AddField ("lippuker", lippuker);
+		form.AddField ("lippress", lippress);
+		form.AddField ("moutopen", moutopen);					
+		form.AddField ("smike", smike);
+		form.AddField ("eyeclose", eyeclose);
+		form.AddField ("atention", atention);
+		form.AddField ("lipsucks", lipsucks);
+		byte[] rawData = form.data;
+		WWW www = new WWW(BASE_URL2, rawData);
+
+		yield return www;
+	}
+
+
+
+	public override void onFaceFound(float timestamp, int faceId) 
+	{
+		UnityEngine.Debug.Log("Found the face");
+
+	}
+
+	public override void onFaceLost(float timestamp, int faceId) 
+	{
+		UnityEngine.Debug.Log("Lost the face");
+		facelost++;
+		if (facelost > 3) {
+			source.PlayOneShot (sound);
+			facelost = 0;
+		}
+	}
+
+	public override void onImageResults(Dictionary<int, Face> faces)
+	{
+
+		if (faces.Count > 0) 
+		{
+			var debugFeatureViewer = FindObjectOfType<Affdex.DebugFeatureViewer>();
+
+			if (debugFeatureViewer != null) 
+			{
+				debugFeatureViewer.ShowFace(faces[0]); 
+			}
+
+			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor ) {
+				textArea.fontSize = 36;
+			} else {
+				textArea.fontSize = 12;
+			}
+			textArea.text = faces[0].ToString();
+
+
+			textArea.CrossFadeColor (Color.white, 0.2f, true, false);
+		} 
+		else 
+		{
+			textArea.CrossFadeColor (new Color (1, 0.7f, 0.7f), 0.2f, true, false);
+		}
+
+
+		foreach(KeyValuePair<int, Face> pair in faces)
+		{
+			int key = pair.Key;
+			Face face = pair.Value;
+
+			contador++; // contador de itenções que é multiplicado pelo FPS da camera regula o fluxo dos dados enviados
+
+			face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
+			face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
+			face.Emotions.TryGetValue(Emotions.Disgust, out Desgosto);
+			face.Emotions.TryGetValue(Emotions.Surprise, out Surpresa);
+			face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
+			face.Emotions.TryGetValue(Emotions.Fear, out Medo);
+			face.Expressions.TryGetValue(Expressions.Smile, out smile1);
+			face.Expressions.TryGetValue(Expressions.InnerBrowRaise, out inerbrow1);
+			face.Expressions.TryGetValue(Expressions.InnerBrowRaise, out inerbrow1);
+			face.Expressions.TryGetValue(Expressions.BrowRaise, out browise1);
+			face.Expressions.TryGetValue(Expressions.NoseWrinkle, out nose1);
+			face.Expressions.TryGetValue(Expressions.UpperLipRaise, out uperlip1);
+			face.Expressions.TryGetValue(Expressions.LipCornerDepressor, out lipcorner1);
+			face.Expressions.TryGetValue(Expressions.ChinRaise, out chinrise1);
+			face.Expressions.TryGetValue(Expressions.LipPucker, out lippuker1);
+			face.Expressions.TryGetValue(Expressions.LipPress, out lippress1);
+			face.Expressions.TryGetValue(Expressions.MouthOpen, out moutopen1);
+			face.Expressions.TryGetValue(Expressions.Smirk, out smike1);
+			face.Expressions.TryGetValue(Expressions.EyeClosure, out eyeclose1);
+			face.Expressions.TryGetValue(Expressions.Attention, out atention1);
+			face.Expressions.TryGetValue(Expressions.LipSuck, out lipsucks1);
+
+			AlegriaData = Alegria.ToString("F2");
+			TristezaData = Tristeza.ToString("F2");
+			DesgostoData = Desgosto.ToString("F2");
+			MedoData = Medo.ToString("F2");
+			RaivaData = Raiva.ToString("F2");
+			SurpresaData = Surpresa.ToString("F2");
+			EmocaoData = cena;
+			Paciente = nome;
+
+			smile = smile1.ToString("F2");
+			inerbrow = inerbrow1.ToString("F2");
+			browise = browise1.ToString("F2");
+			nose = nose1.ToString("F2");
+			uperlip = uperlip1.ToString("F2");
+			lipcorner = lipcorner1.ToString("F2");
+			chinrise = chinrise1.ToString("F2");
+			lippuker = lippuker1.ToString("F2");
+			lippress = lippress1.ToString("F2");
+			lipsucks = lipsucks1.ToString("F2");
+			moutopen = moutopen1.ToString("F2");
+			smike = smike1.ToString("F2");
+			eyeclose = eyeclose1.ToString("F2");
+			atention = atention1.ToString("F2");		
+
+			// Manda as variaveis para o BD a cada 20 interações (contador)
+			if (contador == 20) {
+				StartCoroutine (Post (AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, Paciente));
+				StartCoroutine (Post2 (AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, EmocaoData, Paciente, smile, inerbrow, browise, nose, uperlip, lipcorner, chinrise, lippuker, lippress, moutopen, smike, eyeclose, atention, lipsucks));				
+				contador = 0;
+			}
+
+			if (error==50) // TEMPO SEM OBSERVAÇÃO PARA MANDAR O AUDIO
+			{
+				playSound("dalegria");
+			}
+
+			if(Alegria > Tristeza && Alegria > Desgosto  && Alegria > Surpresa && Alegria > Raiva && Alegria > Medo)
+			{
+				myImageComponent.sprite = imagem_alegria;
+				limiar++;
+				if (limiar >= 50) {
+					banana1.sprite = transparencia;
+					macaco1.sprite = macaco;
+					pontos.text = "5";
+				}
+				if (limiar >= 100) {
+					banana2.sprite = transparencia;
+					macaco2.sprite = macaco;
+					pontos.text = "4";
+				}
+
+				if (limiar >= 150) {
+					banana3.sprite = transparencia;
+					macaco3.sprite = macaco;
+					pontos.text = "3";
+				}
+
+				if (limiar >= 200) {
+					banana4.sprite = transparencia;
+					macaco4.sprite = macaco;
+					pontos.text = "2";
+				}
+
+				if (limiar >= 250) {
+					banana5.sprite = transparencia;
+					macaco5.sprite = macaco;
+					pontos.text = "1";
+				}
+
+				if(limiar >= 300) {
+					banana6.sprite = transparencia;
+					macaco6.sprite = macaco;					
+					pontos.text = "0";
+					StartCoroutine(Fase2());
+					Fase2();
+
+				}
+
+			}else{
+				if(Surpresa > Tristeza && Surpresa > Desgosto  && Surpresa > Alegria && Surpresa > Raiva && Surpresa > Medo)
+				{
+					myImageComponent.sprite = imagem_surpresa;
+				}
+				if(Medo > Tristeza && Medo > Raiva  && Medo > Alegria && Medo > Surpresa  && Medo > Desgosto)
+				{
+					myImageComponent.sprite = imagem_medo;
+				}
+				if(Raiva > Tristeza && Raiva > Desgosto  && Raiva > Alegria && Raiva > Surpresa && Raiva > Medo)
+				{
+					myImageComponent.sprite = imagem_raiva;
+				}
+				if(Desgosto > Tristeza && Desgosto > Raiva  && Desgosto > Alegria && Desgosto > Surpresa && Desgosto > Medo)
+				{
+					myImageComponent.sprite = imagem_desgosto;
+				}
+				if(Tristeza > Raiva && Tristeza > Desgosto  && Tristeza > Alegria && Tristeza > Surpresa  && Tristeza > Medo)
+				{
+					myImageComponent.sprite = imagem_tristeza;
+				}
+				error++;
+			}
+			featurePointsList = face.FeaturePoints;
+		}
+
+	}
+
+	IEnumerator Fase2(){
+		print(Time.time);
+		yield return new WaitForSeconds(1);
+		Scene scene = SceneManager.GetActiveScene();
+		cena = scene.name;
+		if (cena == "mapa-alegria") {
+			SceneManager.LoadScene ("mapa2");
+		}
+	}
+
+	void Start() 
+	{	myImageComponent = GameObject.Find("personagem").GetComponent<Image>();
+		banana1 = GameObject.Find("banana1").GetComponent<Image>();
+		banana2 = GameObject.Find("banana2").GetComponent<Image>();
+		banana3 = GameObject.Find("banana3").GetComponent<Image>();
+		banana4 = GameObject.Find("banana4").GetComponent<Image>();
+		banana5 = GameObject.Find("banana5").GetComponent<Image>();
+		banana6 = GameObject.Find("banana6").GetComponent<Image>();
+		macaco1 = GameObject.Find("macaco1").GetComponent<Image>();
+		macaco2 = GameObject.Find("macaco2").GetComponent<Image>();
+		macaco3 = GameObject.Find("macaco3").GetComponent<Image>();
+		macaco4 = GameObject.Find("macaco4").GetComponent<Image>();
+		macaco5 = GameObject.Find("macaco5").GetComponent<Image>();
+		macaco6 = GameObject.Find("macaco6").GetComponent<Image>();
+		Scene scene = SceneManager.GetActiveScene();
+		cena = scene.name;
+		nome = GameObject.Find ("GameManager").GetComponent<game> ().nome;
+
+		gameObject.AddComponent<AudioSource> ();
+		source.clip = sound;
+		source.playOnAwake = false;
+		soundTarget  = gameObject.AddComponent<AudioSource>();
+	}
+
+	void Update()
+	{
+		if (Application.platform == RuntimePlatform.OSXEditor && Input.GetKey(KeyCode.Escape)){
+			SceneManager.LoadScene ("inicio");
+		}
+	}
+}

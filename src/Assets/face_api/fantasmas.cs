@@ -1,0 +1,326 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using UnityEngine.Networking;
+using Affdex;
+
+public class fantasmas : ImageResultsListener
+{
+   public Text textArea;
+   public AudioClip sound;
+   public int facelost;
+   public int error;
+
+   public int contador;
+
+   public Text pontos;
+   public AudioSource soundTarget;
+   public AudioClip clipTarget;
+    private AudioSource[] allAudioSources;
+   public float Alegria;
+   public float Tristeza;
+   public float Desgosto;
+   public float Raiva;
+   public float Medo;
+   public float Surpresa;
+   public string Paciente;
+   private Image myImageComponent;
+   private Image myImageComponent2;
+   private Image fantasma1;
+   private Image fantasma2;
+   private Image fantasma3;
+   private Image fantasma4;
+   private Image fantasma5;
+   private Image fantasma6;
+   private Image v1;
+   private Image v2;
+   private Image v3;
+   private Image v4;
+   private Image v5;
+   private Image v6;
+   public Sprite imagem_alegria;
+   public Sprite imagem_raiva;
+    public Sprite imagem_desgosto;
+    public Sprite imagem_surpresa;
+    public Sprite imagem_tristeza;
+    public Sprite imagem_medo;
+    public Sprite imagem_neutro;
+    public Sprite vaga;
+    public Sprite transparencia;
+   [SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID_FEAR_GAME/formResponse";
+   [SerializeField] private string BASE_URL2 = "http://emotion-tracker.example/api/face_emotion3.php";
+   private string cena, AlegriaData, TristezaData, SurpresaData, DesgostoData, MedoData, RaivaData, EmocaoData; 
+   public string nome = string.Empty;
+   private int limiar; 
+   public FeaturePoint[] featurePointsList;
+   
+    private AudioSource source
+    {
+        get
+        {
+            return GetComponent<AudioSource>();
+        }
+    }
+
+    private void StopAllAudio()
+    {
+        allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+        foreach (AudioSource audioS in allAudioSources)
+        {
+            audioS.Stop();
+        }
+    }
+    private void playSound(string ss)
+    {
+
+        switch (ss)
+        {
+            case "dmedo":
+
+                clipTarget = (AudioClip)Resources.Load("sounds/dica-medo");
+                soundTarget.clip = clipTarget;
+                soundTarget.loop = false;
+                soundTarget.playOnAwake = false;
+                soundTarget.Play();
+                break;
+        }
+    }
+
+    private IEnumerator Post(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string Paciente)
+    {
+      WWWForm form = new WWWForm();
+      form.AddField("entry.281780547", AlegriaData);
+      form.AddField("entry.1302760539", TristezaData);
+      form.AddField("entry.449416885", RaivaData);
+      form.AddField("entry.1957615241", MedoData);
+      form.AddField("entry.984058106", DesgostoData);
+      form.AddField("entry.2049552934", SurpresaData);
+      form.AddField("entry.1143935789", Paciente);
+
+      byte[] rawData = form.data;
+      WWW www = new WWW(BASE_URL, rawData);
+      yield return www;
+
+    }
+    private IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string EmocaoData, string Paciente)
+    {
+      WWWForm form = new WWWForm();
+      form.AddField("alegria", AlegriaData);
+      form.AddField("tristeza", TristezaData);
+      form.AddField("raiva", RaivaData);
+      form.AddField("medo", MedoData);
+      form.AddField("desgosto", DesgostoData);
+      form.AddField("surpresa", SurpresaData);
+      form.AddField("emocao", EmocaoData);
+      form.AddField("paciente", Paciente);
+
+      byte[] rawData = form.data;
+      WWW www = new WWW(BASE_URL2, rawData);
+      yield return www;
+
+    }
+    public override void onFaceFound(float timestamp, int faceId)
+    {
+        
+        Debug.Log("Found the face");
+    }
+
+    public override void onFaceLost(float timestamp, int faceId)
+    {
+        
+        Debug.Log("Lost the face");
+        facelost++;
+        if(facelost > 3){
+            source.PlayOneShot (sound);
+            facelost = 0;
+        }
+    }
+
+    public override void onImageResults(Dictionary<int, Face> faces)
+    {
+        
+        if (faces.Count > 0)
+        {
+
+            DebugFeatureViewer debugFeatureView = FindObjectOfType<DebugFeatureViewer>();
+            if (debugFeatureView != null)
+            {
+                debugFeatureView.ShowFace(faces[0]);
+            }
+            if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
+            {
+                textArea.fontSize = 36;
+            }
+            else
+            {
+                textArea.fontSize = 12;
+            }
+            textArea.text = faces[0].ToString();
+            textArea.CrossFadeColor(Color.white, 0.2f, true, false);
+        }
+        else
+        {
+            textArea.CrossFadeColor(new Color(1.0f, 0.7f, 0.7f), 0.2f, true, false);
+        }
+
+
+        foreach (KeyValuePair<int, Face> pair in faces)
+
+        {
+            
+            int FaceId = pair.Key;
+
+            Face face = pair.Value;
+
+            face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
+            face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
+            face.Emotions.TryGetValue(Emotions.Disgust, out Desgosto);
+            face.Emotions.TryGetValue(Emotions.Surprise, out Surpresa);
+            face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
+            face.Emotions.TryGetValue(Emotions.Fear, out Medo);
+
+               AlegriaData = Alegria.ToString("F2");
+               TristezaData = Tristeza.ToString("F2");
+               DesgostoData = Desgosto.ToString("F2");
+               MedoData = Medo.ToString("F2");
+               RaivaData = Raiva.ToString("F2");
+               SurpresaData = Surpresa.ToString("F2");
+               EmocaoData = cena;
+               Paciente = nome;
+
+               if (contador == 20)
+            {
+               StartCoroutine(Post(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, Paciente));
+               StartCoroutine(Post2(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, EmocaoData, Paciente));
+
+
+               contador = 0;
+            }
+            
+            if(error == 50){
+                playSound("dmedo");
+            }
+
+            if (Medo > Tristeza && Medo > Raiva && Medo > Alegria && Medo > Surpresa && Medo > Desgosto)
+            {
+                myImageComponent.sprite = imagem_medo;
+                limiar++;
+                
+                if(limiar >= 50){
+                    fantasma1.sprite = transparencia;
+                    pontos.text="5";
+                    v1.sprite = vaga;
+                }
+                if(limiar >= 100){
+                    fantasma2.sprite = transparencia;
+                    pontos.text="4";
+                    v2.sprite = vaga;
+                }
+                if(limiar >= 150){
+                    fantasma3.sprite = transparencia;
+                    pontos.text="3";
+                    v3.sprite = vaga;
+                }
+                if(limiar >= 200){
+                    fantasma4.sprite = transparencia;
+                    pontos.text="2";
+                    v4.sprite = vaga;
+                }
+                if(limiar >= 250){
+                    fantasma5.sprite = transparencia;
+                    pontos.text="1";
+                    v5.sprite = vaga;
+                }
+                if(limiar >= 300){
+                    fantasma6.sprite = transparencia;
+                    pontos.text="0";
+                    v6.sprite = vaga;
+                    StartCoroutine(Fase2());
+                    Fase2();
+                }
+            }
+            else {
+            if (Desgosto > Tristeza && Desgosto > Raiva && Desgosto > Alegria && Desgosto > Surpresa && Desgosto > Medo)
+            {
+                myImageComponent.sprite = imagem_desgosto;
+            }
+
+            if (Tristeza > Raiva && Tristeza > Desgosto && Tristeza > Alegria && Tristeza > Surpresa && Tristeza > Medo)
+            {
+                myImageComponent.sprite = imagem_tristeza;
+            }
+
+            if (Alegria > Tristeza && Alegria > Desgosto && Alegria > Raiva && Alegria > Surpresa && Alegria > Medo)
+            {
+                myImageComponent.sprite = imagem_alegria;
+            }
+
+            if (Raiva > Tristeza && Raiva > Desgosto && Raiva > Surpresa && Raiva > Alegria && Raiva > Medo)
+            {
+                myImageComponent.sprite = imagem_raiva;
+            }
+            if (Surpresa > Tristeza && Surpresa > Desgosto && Surpresa > Alegria && Surpresa > Raiva && Surpresa > Medo)
+            {
+                myImageComponent.sprite = imagem_surpresa;
+            }
+            error++;
+            }
+
+            featurePointsList = face.FeaturePoints;
+
+        }
+    }
+    IEnumerator Fase2()
+   {
+        print(Time.time);
+       yield return new WaitForSeconds(1);
+       Scene scene = SceneManager.GetActiveScene();
+        cena = scene.name;
+        if (cena == "jogo6-medo") {
+          SceneManager.LoadScene("inicio");
+      }
+   }
+
+    // Start is called before the first frame update
+    void Start()
+    {   
+        myImageComponent = GameObject.Find("personagem").GetComponent<Image>();
+        fantasma1 = GameObject.Find("fantasma1").GetComponent<Image>();
+        fantasma2 = GameObject.Find("fantasma2").GetComponent<Image>();
+        fantasma3 = GameObject.Find("fantasma3").GetComponent<Image>();
+        fantasma4 = GameObject.Find("fantasma4").GetComponent<Image>();
+        fantasma5 = GameObject.Find("fantasma5").GetComponent<Image>();
+        fantasma6 = GameObject.Find("fantasma6").GetComponent<Image>();
+        v1 = GameObject.Find("v1").GetComponent<Image>();
+        v2 = GameObject.Find("v2").GetComponent<Image>();
+        v3 = GameObject.Find("v3").GetComponent<Image>();
+        v4 = GameObject.Find("v4").GetComponent<Image>();
+        v5 = GameObject.Find("v5").GetComponent<Image>();
+        v6 = GameObject.Find("v6").GetComponent<Image>();
+        Scene scene = SceneManager.GetActiveScene(); 
+        cena = scene.name;
+        nome = GameObject.Find("GameManager").GetComponent<game>().nome;
+        
+        gameObject.AddComponent<AudioSource>();
+        source.clip = sound;
+        source.playOnAwake = false;
+
+        soundTarget = gameObject.AddComponent<AudioSource>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Application.platform == RuntimePlatform.Android)
+        {
+          if (Input.GetKey(KeyCode.Escape))
+          {
+             SceneManager.LoadScene("inicio");
+          }
+        }
+        
+        
+    }
+}

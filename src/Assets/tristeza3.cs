@@ -1,0 +1,493 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Affdex;
+using UnityEngine.SceneManagement;
+
+
+public class tristeza3 : ImageResultsListener
+{
+	public Text textArea;
+	public AudioClip sound;
+	public int facelost;
+	public int error;
+	public AudioSource soundTarget;
+	public AudioClip clipTarget;
+	private AudioSource[] allAudioSources;
+
+	public float Alegria;
+	public float Tristeza;
+	public float Desgosto;
+	public float Raiva;
+	public float Medo;
+	public float Surpresa;
+	public string Paciente;
+
+	Image myImageComponent;
+	Image balegria;
+	Image btristeza;
+	Image braiva;
+	Image bdesgosto;
+	Image bsurpresa;
+	Image bmedo;
+
+	public Sprite imagem_alegria;
+	public Sprite imagem_raiva;
+	public Sprite imagem_desgosto;
+	public Sprite imagem_surpresa;
+	public Sprite imagem_tristeza;
+	public Sprite imagem_medo;
+	public Sprite imagem_neutro;
+
+	public Sprite b0;
+	public Sprite b1;
+	public Sprite b2;
+	public Sprite b3;
+
+	public Sprite c0;
+	public Sprite c1;
+	public Sprite c2;
+	public Sprite c3;
+
+	string cena;
+
+	string AlegriaData;
+	string TristezaData;
+	string SurpresaData;
+	string DesgostoData;
+	string MedoData;
+	string RaivaData;
+	string EmocaoData;
+	public int contador;
+
+	public float smile1;
+	public float inerbrow1;
+	public float browise1;
+	public float nose1;
+	public float uperlip1;
+	public float lipcorner1;
+	public float chinrise1;
+	public float lippuker1;
+	public float lippress1;
+	public float lipsucks1;
+	public float moutopen1;
+	public float smike1;
+	public float eyeclose1;
+	public float atention1;
+
+	public string smile;
+	public string inerbrow;
+	public string browise;
+	public string nose;
+	public string uperlip;
+	public string lipcorner;
+	public string chinrise;
+	public string lippuker;
+	public string lippress;
+	public string lipsucks;
+	public string moutopen;
+	public string smike;
+	public string eyeclose;
+	public string atention;
+
+	int lsurpresa, lraiva, lmedo, ldesgosto, ltristeza, lalegria;
+
+	int limiar;
+
+	public FeaturePoint[] featurePointsList;
+
+	public string nome = string.Empty;
+
+	[SerializeField]
+	private string BASE_URL = "https://docs.google.com/forms/d/e/FORM_ID_PLACEHOLDER/formResponse";
+	[SerializeField]
+	private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+
+	AudioSource source { get { return GetComponent<AudioSource>(); } }
+
+	void StopAllAudio()
+	{
+		allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+		foreach (AudioSource audioS in allAudioSources)
+		{
+			audioS.Stop();
+		}
+	}
+
+	void playSound(string ss)
+	{
+		switch (ss)
+		{
+			case "dalegria":
+				clipTarget = (AudioClip)Resources.Load("sounds/dica-tristeza");
+				soundTarget.clip = clipTarget;
+				soundTarget.loop = false;
+				soundTarget.playOnAwake = false;
+				soundTarget.Play();
+				break;
+		}
+	}
+
+	IEnumerator Post(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpreesaData, string MedoData, string Paciente)
+	{
+		//add the info you wish to post to the google form here
+		WWWForm form = new WWWForm();
+		form.AddField("entry.281780547", AlegriaData);
+		form.AddField("entry.1302760539", TristezaData);
+		form.AddField("entry.449416885", RaivaData);
+		form.AddField("entry.1957615241", MedoData);
+		form.AddField("entry.984058106", DesgostoData);
+		form.AddField("entry.2049552934", SurpreesaData);
+		form.AddField("entry.1143935789", Paciente);
+		byte[] rawData = form.data;
+
+		WWW www = new WWW(BASE_URL, rawData);
+		yield return www;
+	}
+
+	IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpreesaData, string MedoData, string EmocaoData, string Paciente, string smile, string inerbrow, string browise, string nose, string uperlip , string lipcorner, string chinrise, string lippuker, string lippress, string moutopen, string smike, string eyeclose, string atention, string lipsucks)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("alegria", AlegriaData);
+		form.AddField("tristeza", TristezaData);
+		form.AddField("raiva", RaivaData);
+		form.AddField("medo", MedoData);
+		form.AddField("desgosto", DesgostoData);
+		form.AddField("surpresa", SurpreesaData);
+		form.AddField("emocao", EmocaoData);
+		form.AddField("paciente", Paciente);
+
+		form.AddField("smile", smile);
+		form.AddField("inerbrow", inerbrow);
+		form.AddField("browise", browise);
+		form.AddField("nose", nose);
+		form.AddField("uperlip", uperlip);
+		form.AddField("lipcorner", lipcorner);
+		form.AddField("chinrise", chinrise);
+		form.AddField("lippuker", lippuker);
+		form.AddField("lippress", lippress);
+		form.AddField("moutopen", moutopen);
+		form.AddField("smike", smike);
+		form.AddField("eyeclose", eyeclose);
+		form.AddField("atention", atention);
+		form.AddField("lipsucks", lipsucks);
+
+		byte[] rawData = form.data;
+
+		WWW www = new WWW(BASE_URL2, rawData);
+		yield return www;
+	}
+
+
+	// Create a listener class deriving from ImageResultsListener class
+	// This class will receive the processed images and results from the Detector
+	public override void onFaceFound(float timestamp, int faceId)
+	{
+		Debug.Log("Found the face");
+	}
+
+	public override void onFaceLost(float timestamp, int faceId)
+	{
+		Debug.Log("Lost the face");
+		facelost++;
+		if (facelost > 3)
+		{
+			source.PlayOneShot(sound);
+			facelost = 0;
+		}
+	}
+		public override void onImageResults(Dictionary<int, Face> faces)
+		{
+
+			if (faces.Count > 0)
+			{
+				var viewer = FindObjectOfType<DebugFeatureViewer>();
+				if (viewer != null)
+				{
+					viewer.ShowFace(faces[0]);
+				}
+
+				if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+				{
+					textArea.fontSize = 36;
+				}
+				else {
+					textArea.fontSize = 12;
+				}
+
+				textArea.text = faces[0].ToString();
+				textArea.CrossFadeColor(Color.white, 0.2f, true, false);
+			}
+			else {
+				textArea.CrossFadeColor(new Color(1.0f, 0.7f, 0.7f), 0.2f, true, false);
+			}
+
+			foreach (KeyValuePair<int, Face> pair in faces)
+			{
+				int faceId = pair.Key;
+				Face face = pair.Value;
+				//Emotions 
+				contador++;
+				face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
+				face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
+				face.Emotions.TryGetValue(Emotions.Disgust, out Desgosto);
+				face.Emotions.TryGetValue(Emotions.Surprise, out Surpresa);
+				face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
+				face.Emotions.TryGetValue(Emotions.Fear, out Medo);
+
+				face.Expressions.TryGetValue(Expressions.Smile, out smile1);
+				face.Expressions.TryGetValue(Expressions.InnerBrowRaise, out inerbrow1);
+				face.Expressions.TryGetValue(Expressions.InnerBrowRaise, out inerbrow1);
+				face.Expressions.TryGetValue(Expressions.BrowRaise, out browise1);
+				face.Expressions.TryGetValue(Expressions.NoseWrinkle, out nose1);
+				face.Expressions.TryGetValue(Expressions.UpperLipRaise, out uperlip1);
+				face.Expressions.TryGetValue(Expressions.LipCornerDepressor, out lipcorner1);
+				face.Expressions.TryGetValue(Expressions.ChinRaise, out chinrise1);
+				face.Expressions.TryGetValue(Expressions.LipPucker, out lippuker1);
+				face.Expressions.TryGetValue(Expressions.LipPress, out lippress1);
+				face.Expressions.TryGetValue(Expressions.MouthOpen, out moutopen1);
+				face.Expressions.TryGetValue(Expressions.Smirk, out smike1);
+				face.Expressions.TryGetValue(Expressions.EyeClosure, out eyeclose1);
+				face.Expressions.TryGetValue(Expressions.Attention, out atention1);
+				face.Expressions.TryGetValue(Expressions.LipSuck, out lipsucks1);
+
+				AlegriaData = Alegria.ToString("F2");
+				TristezaData = Tristeza.ToString("F2");
+				DesgostoData = Desgosto.ToString("F2");
+				MedoData = Medo.ToString("F2");
+				RaivaData = Raiva.ToString("F2");
+				SurpresaData = Surpresa.ToString("F2");
+				EmocaoData = cena;
+				Paciente = nome;
+
+				smile = smile1.ToString("F2");
+				inerbrow = inerbrow1.ToString("F2");
+				browise = browise1.ToString("F2");
+				nose = nose1.ToString("F2");
+				uperlip = uperlip1.ToString("F2");
+				lipcorner = lipcorner1.ToString("F2");
+				chinrise = chinrise1.ToString("F2");
+				lippuker = lippuker1.ToString("F2");
+				lippress = lippress1.ToString("F2");
+				lipsucks = lipsucks1.ToString("F2");
+				moutopen = moutopen1.ToString("F2");
+				smike = smike1.ToString("F2");
+				eyeclose = eyeclose1.ToString("F2");
+				atention = atention1.ToString("F2");
+				if (contador == 20)
+				{
+					StartCoroutine(Post(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, Paciente));
+					StartCoroutine(Post2(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData, MedoData, EmocaoData, Paciente, smile, inerbrow, browise, nose, uperlip, lipcorner, chinrise, lippuker, lippress, moutopen, smike, eyeclose, atention, lipsucks));
+					contador = 0;
+				}
+
+				if (error == 50) {
+					playSound("dalegria");
+				}
+
+				if (Tristeza > Raiva && Tristeza > Desgosto && Tristeza > Alegria && Tristeza > Surpresa && Tristeza > Medo)
+				{
+					limiar++;
+
+					if (limiar >= 25)
+					{
+						btristeza.sprite = b1;
+					}
+					if (limiar >= 50)
+					{
+						btristeza.sprite = b2;
+					}
+					if (limiar >= 75)
+					{
+						btristeza.sprite = b3;
+					}
+					if (limiar == 80)
+					{
+						StartCoroutine(Fase2());
+						Fase2();
+					}
+				}
+				else
+				{
+					if (Surpresa > Tristeza && Surpresa > Desgosto && Surpresa > Alegria && Surpresa > Raiva && Surpresa > Medo)
+					{
+						lsurpresa++;
+						if (lsurpresa >= 25)
+						{
+							bsurpresa.sprite = c1;
+						}
+						if (lsurpresa >= 50)
+						{
+							bsurpresa.sprite = c2;
+						}
+						if (lsurpresa >= 75)
+						{
+							bsurpresa.sprite = c3;
+						}
+						if (lsurpresa == 80)
+						{
+							StartCoroutine(Fim());
+							Fim();
+						}
+				}
+
+					if (Medo > Tristeza && Medo > Raiva && Medo > Alegria && Medo > Surpresa && Medo > Desgosto)
+					{
+						lmedo++;
+						if (lmedo >= 25)
+						{
+							bmedo.sprite = b1;
+						}
+						if (lmedo >= 50)
+						{
+							bmedo.sprite = b2;
+						}
+						if (lmedo >= 75)
+						{
+							bmedo.sprite = b3;
+						}
+						if (lmedo == 80)
+						{
+							StartCoroutine(Fim());
+							Fim();
+						}
+				}
+
+					if (Raiva > Tristeza && Raiva > Desgosto && Raiva > Alegria && Raiva > Surpresa && Raiva > Medo)
+					{
+						lraiva++;
+						if (lraiva >= 25)
+						{
+							braiva.sprite = c1;
+						}
+						if (lraiva >= 50)
+						{
+							braiva.sprite = c2;
+						}
+						if (lraiva >= 75)
+						{
+							braiva.sprite = c3;
+						}
+						if (lraiva == 80)
+						{
+							StartCoroutine(Fim());
+							Fim();
+						}
+					}
+
+					if (Desgosto > Tristeza && Desgosto > Raiva && Desgosto > Alegria && Desgosto > Surpresa && Desgosto > Medo)
+					{
+						ldesgosto++;
+						if (ldesgosto >= 25)
+						{
+							bdesgosto.sprite = b1;
+						}
+						if (ldesgosto >= 50)
+						{
+							bdesgosto.sprite = b2;
+						}
+						if (ldesgosto >= 75)
+						{
+							bdesgosto.sprite = b3;
+						}
+						if (ldesgosto == 80)
+						{
+							StartCoroutine(Fim());
+							Fim();
+						}
+				}
+
+					if (Alegria > Tristeza && Alegria > Desgosto && Alegria > Surpresa && Alegria > Raiva && Alegria > Medo)
+					{
+						lalegria++;
+						if (lalegria >= 25)
+						{
+							balegria.sprite = c1;
+						}
+						if (lalegria >= 50)
+						{
+							balegria.sprite = c2;
+						}
+						if (lalegria >= 75)
+						{
+							balegria.sprite = c3;
+						}
+						if (lalegria == 80)
+						{
+							StartCoroutine(Fim());
+							Fim();
+						}
+				}
+
+					error++;
+
+				}
+
+				featurePointsList = face.FeaturePoints;
+
+			}
+		}
+
+	IEnumerator Fase2()
+	{
+		print(Time.time);
+		yield return new WaitForSeconds(1);
+
+		// caputra o nome da cena atual para comparar com a próxima cena a ser carregada
+		Scene scene = SceneManager.GetActiveScene();
+
+		cena = scene.name;
+
+			SceneManager.LoadScene("finalt");
+	}
+
+	IEnumerator Fim()
+	{
+		print(Time.time);
+		yield return new WaitForSeconds(1);
+
+		// caputra o nome da cena atual para comparar com a próxima cena a ser carregada
+		Scene scene = SceneManager.GetActiveScene();
+
+		cena = scene.name;
+
+		SceneManager.LoadScene("louse");
+	}
+
+	void Start()
+	{
+		balegria = GameObject.Find("balegria").GetComponent<Image>();
+		btristeza = GameObject.Find("btristeza").GetComponent<Image>();
+		braiva = GameObject.Find("braiva").GetComponent<Image>();
+		bsurpresa = GameObject.Find("bsurpresa").GetComponent<Image>();
+		bdesgosto = GameObject.Find("bdesgosto").GetComponent<Image>();
+		bmedo = GameObject.Find("bmedo").GetComponent<Image>();
+
+
+		// caputra o nome da cena atual para comparar com a próxima cena a ser carregada
+		Scene scene = SceneManager.GetActiveScene();
+
+		cena = scene.name;
+
+		// captura o nome do paciente.
+		nome = GameObject.Find("GameManager").GetComponent<game>().nome;
+
+		gameObject.AddComponent<AudioSource>();
+		source.clip = sound;
+		source.playOnAwake = false;
+
+		soundTarget = gameObject.AddComponent<AudioSource>();
+
+	}
+
+	void Update()
+	{
+
+		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+		{
+			SceneManager.LoadScene("inicio");
+		}
+
+	}
+}

@@ -1,0 +1,449 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Affdex;
+
+public class surpresa_lake : ImageResultsListener
+{
+	public Text textArea;
+	public AudioClip sound;
+	public int facelost=0;
+	public int error=0;
+	public int contador=0;
+	public Text pontos;
+	public AudioSource soundTarget;
+	public AudioClip clipTarget;
+	private AudioSource source { get { return GetComponent<AudioSource>(); } }
+	private AudioSource[] allAudioSources;
+	public float Alegria;	
+	public float Tristeza;	
+	public float Desgosto;
+	public float Raiva;
+	public float Medo;
+	public float Surpresa;
+	public string Paciente;
+	
+	private Image banana1;
+	private Image banana2;
+	private Image banana3;
+	private Image banana4;
+	private Image banana5;
+	private Image banana6;
+	private Image michel1;
+	private Image michel2;
+	private Image michel3;
+	private Image michel4;
+	private Image michel5;
+	private Image michel6;
+	public Sprite fogueira;
+	public Sprite personagem;
+	public Sprite transparencia;
+	
+	
+	public string nome = string.Empty;
+
+	[SerializeField] string BASE_URL = "https://docs.google.com/forms/d/e/FORM_ID_PLACEHOLDER_2/formResponse";
+	
+	[SerializeField] string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
+
+	
+	string cena;
+	string AlegriaData;
+	string TristezaData;
+	string SurpresaData;
+	string DesgostoData;
+	string MedoData;
+	string RaivaData;
+	string EmocaoData;
+	
+	public float smile1;
+	public float inerbrow1;
+	public float browise1;
+	public float nose1;
+	public float uperlip1;
+	public float lipcorner1;
+	public float chinrise1;
+	public float lippuker1;
+	public float lippress1;
+	public float lipsucks1;
+	public float moutopen1;
+	public float smike1;
+	public float eyeclose1;
+	public float atention1;
+	
+	
+	public string smile;
+	public string inerbrow;
+	public string browise;
+	public string nose;
+	public string uperlip;
+	public string lipcorner;
+	public string chinrise;
+	public string lippuker;
+	public string lippress;
+	public string lipsucks;
+	public string moutopen;
+	public string smike;
+	public string eyeclose;
+	public string atention;
+	
+	
+	int limiar = 0;
+	public FeaturePoint[] featurePointsList;
+
+	void StopAllAudio()
+	{
+		allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+		foreach (AudioSource audioS in allAudioSources)
+		{
+			audioS.Stop();
+		}
+	}
+
+	IEnumerator Post(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string Paciente)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("entry.281780547", AlegriaData);
+		form.AddField("entry.1302760539", TristezaData);
+		form.AddField("entry.449416885", RaivaData);
+		form.AddField("entry.1957615241", MedoData);		
+		form.AddField("entry.984058106", DesgostoData);		
+		form.AddField("entry.2049552934", SurpresaData);
+		form.AddField("entry.1143935789", Paciente);
+		byte[] rawData = form.data;
+		WWW www = new WWW(BASE_URL, rawData);
+		yield return www;
+	}
+	
+	IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string EmocaoData,string Paciente,string smile,string inerbrow,string browise,string nose,string uperlip,string lipcorner,string chinrise,string lippuker,string lippress,string moutopen,string smike,string eyeclose,string atention, string lipsucks)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("alegria", AlegriaData);
+		form.AddField("tristeza", TristezaData);
+		form.AddField("raiva", RaivaData);
+		form.AddField("medo", MedoData);		
+		form.AddField("desgosto", DesgostoData);		
+		form.AddField("surpresa", SurpresaData);
+		form.AddField("emocao", EmocaoData);
+		form.AddField("paciente", Paciente);
+		form.AddField("smile", smile);
+		form.AddField("inerbrow", inerbrow);
+		form.AddField("browise", browise);
+		form.AddField("nose", nose);
+		form.AddField("uperlip", uperlip);
+		form.AddField("lipcorner", lipcorner);
+		form.AddField("chinrise", chinrise);
+		form.AddField("lippuker", lippuker);
+		form.AddField("lippress", lippress);
+		form.AddField("moutopen", moutopen);
+		form.AddField("smike", smike);
+		form.AddField("eyeclose", eyeclose);
+		form.AddField("atention", atention);
+		form.AddField("lipsucks", lipsucks);
+		byte[] rawData = form.data;
+		WWW www = new WWW(BASE_URL2, rawData);
+		yield return www;
+	}
+	
+	public override void onFaceFound(float timestamp, int faceId){
+		Debug.Log("Found the face");		
+	}
+
+	public override void onFaceLost(float timestamp, int faceId){
+		Debug.Log("Lost the face");
+		facelost++;
+		if (facelost>3){
+			facelost=0;
+		}
+	}
+	
+
+	public override void onImageResults(Dictionary<int, Face> faces){
+
+		//Always update the text area with the latest results
+
+		if (faces.Count > 0)
+		{
+			DebugFeatureViewer debugfeatureviewer =  FindObjectOfType<DebugFeatureViewer>();
+			if (debugfeatureviewer != null)
+			{
+				debugfeatureviewer.ShowFace(faces[0]);
+			}
+			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
+				this.textArea.fontSize = 36;
+			else
+				this.textArea.fontSize = 12;
+			this.textArea.text = faces[0].ToString();
+
+			this.textArea.CrossFadeColor(Color.white, 0.2f, true, false);
+		}
+		else 
+		{
+			this.textArea.CrossFadeColor(new Color(1.0f, 0.7f, 0.7f), 0.2f, true, false);
+		}
+		foreach (KeyValuePair<int, Face> pair in faces){
+
+
+			int key = pair.Key;
+			Face face = pair.Value;
+			
+			
+			contador++;
+				if (face.Emotions.TryGetValue(Emotions.Joy, out Alegria))
+				{	
+				}
+				if (face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza))
+				{
+				}
+				if (face.Emotions.TryGetValue(Emotions.Disgust, out Desgosto))
+				
+				{;
+				}
+				
+				
+				if (face.Emotions.TryGetValue(Emotions.Surprise, out Surpresa))
+
+				{
+				}
+				
+				if (face.Emotions.TryGetValue(Emotions.Anger, out Raiva))
+				{
+				}
+				
+				if (face.Emotions.TryGetValue(Emotions.Fear, out Medo))
+				
+				{
+				}
+				
+				
+				if (face.Expressions.TryGetValue(Expressions.Smile,out smile1))
+				{
+				}
+				
+				if (face.Expressions.TryGetValue(Expressions.InnerBrowRaise,out inerbrow1))
+				{
+				}
+				
+				if (face.Expressions.TryGetValue(Expressions.InnerBrowRaise,out inerbrow1))
+				{
+				}
+
+				
+				if (face.Expressions.TryGetValue(Expressions.BrowRaise,out browise1))
+				{
+				}
+				
+				if (face.Expressions.TryGetValue(Expressions.NoseWrinkle,out nose1))
+				{
+				}
+
+				if (face.Expressions.TryGetValue(Expressions.UpperLipRaise,out uperlip1))
+				{
+				}
+
+				if (face.Expressions.TryGetValue(Expressions.LipCornerDepressor,out lipcorner1))
+				{
+				}
+				
+				if (face.Expressions.TryGetValue(Expressions.ChinRaise,out chinrise1))
+				{
+				}		
+
+				if (face.Expressions.TryGetValue(Expressions.LipPucker,out lippuker1))
+				{
+				}				
+				
+				if (face.Expressions.TryGetValue(Expressions.LipPress,out lippress1))
+				{
+				}				
+
+				if (face.Expressions.TryGetValue(Expressions.MouthOpen,out moutopen1))
+				{
+				}				
+				
+				if (face.Expressions.TryGetValue(Expressions.Smirk,out smike1))
+				{
+				}				
+				
+				if (face.Expressions.TryGetValue(Expressions.EyeClosure,out eyeclose1))
+				{
+				}				
+				
+				if (face.Expressions.TryGetValue(Expressions.Attention,out atention1))
+				{
+				}				
+				
+				if (face.Expressions.TryGetValue(Expressions.LipSuck,out lipsucks1))
+				{
+				}				
+			  
+				
+				AlegriaData = Alegria.ToString("F2");		
+				TristezaData = Tristeza.ToString("F2");
+				DesgostoData = Desgosto.ToString("F2");
+				MedoData = Medo.ToString("F2");
+				RaivaData = Raiva.ToString("F2");
+				SurpresaData = Surpresa.ToString("F2");
+				EmocaoData=cena;
+				Paciente=nome;
+				
+				smile=smile1.ToString("F2");							
+				inerbrow=inerbrow1.ToString("F2");							
+				browise=browise1.ToString("F2");													
+				nose=nose1.ToString("F2");													
+				uperlip=uperlip1.ToString("F2");																	
+				lipcorner=lipcorner1.ToString("F2");																
+				chinrise=chinrise1.ToString("F2");														
+				lippuker=lippuker1.ToString("F2");													
+				lippress=lippress1.ToString("F2");	
+				lipsucks=lipsucks1.ToString("F2");															
+				moutopen=moutopen1.ToString("F2");						
+				smike=smike1.ToString("F2");												
+				eyeclose=eyeclose1.ToString("F2");	
+				atention=atention1.ToString("F2");															
+
+				
+			if (contador==20){
+				StartCoroutine(Post(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData,MedoData,Paciente));
+				StartCoroutine(Post2(AlegriaData, TristezaData, DesgostoData, RaivaData, SurpresaData,MedoData,EmocaoData,Paciente,smile,inerbrow,browise,nose,uperlip,lipcorner,chinrise,lippuker,lippress,moutopen,smike,eyeclose,atention,lipsucks));
+				
+				contador=0;
+				}
+
+			if (error==50)
+			{
+				
+				playSound("dalegria");
+			}
+
+			if (Surpresa>Tristeza && Surpresa>Desgosto && Surpresa>Alegria && Surpresa>Raiva && Surpresa>Medo)
+			{
+			limiar=limiar+1;
+
+				if (limiar>=30)
+				{
+				banana1.sprite = fogueira;
+				michel1.sprite = transparencia;
+				michel2.sprite = personagem;
+				pontos.text = "5";
+				}
+				
+				if (limiar>=50)
+				{
+				banana2.sprite = fogueira;
+				michel2.sprite = transparencia;
+				michel3.sprite = personagem;
+				pontos.text = "4";
+				}
+				
+				if (limiar>=120)
+				{
+				banana3.sprite = fogueira;
+				michel3.sprite = transparencia;
+				michel4.sprite = personagem;
+				pontos.text = "3";
+				}
+				
+				if (limiar>=150)
+				{
+				banana4.sprite = fogueira;
+				michel4.sprite = transparencia;
+				michel5.sprite = personagem;
+				pontos.text = "2";
+				}
+				
+				if (limiar>=200)
+				{
+				banana5.sprite = fogueira;
+				michel5.sprite = transparencia;
+				michel6.sprite = personagem;
+				pontos.text = "1";
+				}
+				if (limiar>=250)
+				{
+				banana6.sprite = transparencia;
+				michel6.sprite = transparencia;
+				pontos.text = "0";
+					StartCoroutine(Fase2());
+
+				}
+				
+				
+				
+				
+				
+			}
+
+			else
+			{
+				
+			error++;
+			}
+
+			featurePointsList = face.FeaturePoints;
+			
+		}					
+	}
+	
+	IEnumerator Fase2(){
+        print(Time.time);
+        yield return new WaitForSeconds(1);
+		Scene scene = SceneManager.GetActiveScene(); 
+		cena = scene.name;
+		if (cena=="surpresa_lake"){
+			SceneManager.LoadScene("final_tailandia");
+		}
+      
+
+    }
+	
+	void Start()
+	{
+		banana1 = GameObject.Find("banana1").GetComponent<Image>();
+		banana2 = GameObject.Find("banana2").GetComponent<Image>();
+		banana3 = GameObject.Find("banana3").GetComponent<Image>();
+		banana4 = GameObject.Find("banana4").GetComponent<Image>();
+		banana5 = GameObject.Find("banana5").GetComponent<Image>();
+		banana6 = GameObject.Find("banana6").GetComponent<Image>();
+		
+		michel1 = GameObject.Find("michel1").GetComponent<Image>();
+		michel2 = GameObject.Find("michel2").GetComponent<Image>();
+		michel3 = GameObject.Find("michel3").GetComponent<Image>();
+		michel4 = GameObject.Find("michel4").GetComponent<Image>();
+		michel5 = GameObject.Find("michel5").GetComponent<Image>();
+		michel6 = GameObject.Find("michel6").GetComponent<Image>();		
+		
+		Scene scene = SceneManager.GetActiveScene(); 
+		cena = scene.name;
+		GameObject go = GameObject.Find("GameManager");
+		game sc = go.GetComponent<game>();
+		nome=sc.nome;
+		gameObject.AddComponent <AudioSource>();
+		source.clip = sound;
+		source.playOnAwake = false;
+		soundTarget = gameObject.AddComponent <UnityEngine.AudioSource>();
+
+	}
+	
+	void playSound(string ss) 
+	{
+		if (ss=="dalegria"){
+			clipTarget = (AudioClip) Resources.Load("sounds/dica-surpresa");
+			soundTarget.clip = clipTarget;
+			soundTarget.loop=false;
+			soundTarget.playOnAwake=false;
+			soundTarget.Play();
+		}
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+		{
+				SceneManager.LoadScene("inicio");
+		}
+	}
+}
