@@ -336,7 +336,7 @@ public class tristezamapa : Affdex.ImageResultsListener
 
                 if (Raiva > Tristeza && Raiva > Desgosto && Raiva > Alegria && Raiva > Surpresa && Raiva > Medo)
                 {
-                    myImageComponent.sprite = imagem_surpresa;
+                    myImageComponent.sprite = imagem_raiva;
                 }
                 if (Medo > Tristeza && Medo > Raiva && Medo > Alegria && Medo > Surpresa && Medo > Desgosto)
                 {
