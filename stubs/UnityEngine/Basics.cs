@@ -2,7 +2,6 @@
 // Resources, Color, Vector3, Quaternion.
 using System;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -39,21 +38,13 @@ namespace UnityEngine
         // The game's Resources folder, copied beside the build.
         static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        // Loads the file at path (no extension) under Resources, or null where there is none.
+        // Loads the sound at path (no extension) under Resources, or null where there is none: the game
+        // loads only sounds from there.
         public static Object Load(string path)
         {
             string folder = Path.Combine(root, Path.GetDirectoryName(path));
-            string file = Directory.Exists(folder)
-                ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault()
-                : null;
-            if (file == null) return null;
-            string name = Path.GetFileName(path);
-            switch (Path.GetExtension(file).ToLowerInvariant())
-            {
-                case ".wav": case ".ogg": case ".mp3": return new AudioClip { name = name };
-                case ".png": case ".jpg": return new Texture2D(0, 0) { name = name };
-                default: return new Object { name = name };
-            }
+            bool found = Directory.Exists(folder) && Directory.GetFiles(folder, Path.GetFileName(path) + ".*").Length > 0;
+            return found ? new AudioClip { name = Path.GetFileName(path) } : null;
         }
     }
 
