@@ -61,10 +61,10 @@ namespace UnityEngine
             foreach (var behaviour in Behaviours().ToList()) Send(behaviour, "Update");
             foreach (var coroutine in coroutines.ToList())
             {
-                if (coroutines.Contains(coroutine) && coroutine.frame < frameCount && coroutine.Ready()) coroutine.Step();
+                if (coroutine.frame < frameCount && coroutine.Ready()) coroutine.Step();
             }
             foreach (var behaviour in Behaviours().ToList()) Send(behaviour, "OnGUI");
-            foreach (var graphic in objects.SelectMany(o => o.components).OfType<UI.Graphic>()) graphic.Report();
+            foreach (var graphic in Components().OfType<UI.Graphic>()) graphic.Report();
             WWW.Report();
             time += FrameStep;
             frameCount++;
@@ -82,14 +82,19 @@ namespace UnityEngine
             }
         }
 
+        // Every component of the loaded objects.
+        internal static IEnumerable<Component> Components()
+        {
+            return objects.SelectMany(o => o.components);
+        }
+
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return objects.SelectMany(o => o.components).OfType<MonoBehaviour>();
+            return Components().OfType<MonoBehaviour>();
         }
 
         static void Send(MonoBehaviour behaviour, string message)
         {
-            if (!objects.Contains(behaviour.gameObject)) return;
             var key = (behaviour.GetType(), message);
             if (!messages.TryGetValue(key, out var method))
             {

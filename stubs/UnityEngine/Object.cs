@@ -20,12 +20,12 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return Engine.Components().OfType<T>().FirstOrDefault();
         }
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = Engine.objects.SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
+            var found = Engine.Components().Where(type.IsInstanceOfType).ToArray();
             var array = (Object[])Array.CreateInstance(type, found.Length);
             Array.Copy(found, array, found.Length);
             return array;
