@@ -40,14 +40,44 @@ public class CameraTests
         Assert.True(jogo.Tocou("sound"));
     }
 
-    [Theory] // the hint after 50 frames of another emotion
-    [InlineData("alegria", "dica-alegria")] [InlineData("mapa-tristeza", "dica-tristeza")] [InlineData("jogo6-medo", "dica-medo")]
-    public void Holding_another_emotion_plays_the_hint(string cena, string dica)
+    // Every scene whose script reads the camera.
+    public static TheoryData<string> CenasDaCamera = new TheoryData<string>(
+        "alegria", "surpresa", "raiva", "tristeza", "desgosto", "medo",
+        "alegria3", "tristeza3", "raiva3", "medo3", "desgosto3", "surpresa3",
+        "mapa-alegria", "mapa-raiva", "mapa-surpresa", "mapa-desgosto", "mapa-tristeza", "mapa-medo",
+        "jogo7_alegria", "jogo2-alegria", "jogo2-raiva", "jogo3-desgosto", "jogo4-surpresa", "jogo5-tristeza", "jogo6-medo",
+        "alegria_deserto", "surpresa_lake", "adivinhar");
+
+    [Theory] // a face lost and found again comes with a new id
+    [MemberData(nameof(CenasDaCamera))]
+    public void A_face_found_again_is_read(string cena)
     {
-        var jogo = new Jogo(cena).Passos("face 45 Surprise=5 Anger=90");
+        var jogo = new Jogo(cena).Passos("face Joy=90", "noface", "face Anger=90 Smile=30");
+        Assert.Contains("Smile: 30.00", jogo.Texto("textArea"));
+    }
+
+    [Theory] // the hint after 50 frames of another emotion, played once
+    [InlineData("alegria", "Joy", "dica-alegria")] [InlineData("surpresa", "Surprise", "dica-surpresa")]
+    [InlineData("raiva", "Anger", "dica-raiva")] [InlineData("tristeza", "Sadness", "dica-tristeza")]
+    [InlineData("desgosto", "Disgust", "dica-desgosto")] [InlineData("medo", "Fear", "dica-medo")]
+    [InlineData("alegria3", "Joy", "dica-alegria")] [InlineData("tristeza3", "Sadness", "dica-tristeza")]
+    [InlineData("raiva3", "Anger", "dica-raiva")] [InlineData("medo3", "Fear", "dica-medo")]
+    [InlineData("desgosto3", "Disgust", "dica-desgosto")] [InlineData("surpresa3", "Surprise", "dica-surpresa")]
+    [InlineData("mapa-alegria", "Joy", "dica-alegria")] [InlineData("mapa-raiva", "Anger", "dica-raiva")]
+    [InlineData("mapa-surpresa", "Surprise", "dica-surpresa")] [InlineData("mapa-desgosto", "Disgust", "dica-desgosto")]
+    [InlineData("mapa-tristeza", "Sadness", "dica-tristeza")] [InlineData("mapa-medo", "Fear", "dica-medo")]
+    [InlineData("jogo7_alegria", "Joy", "dica-alegria")] [InlineData("jogo2-alegria", "Joy", "dica-alegria")]
+    [InlineData("jogo2-raiva", "Anger", "dica-raiva")] [InlineData("jogo3-desgosto", "Disgust", "dica-desgosto")]
+    [InlineData("jogo4-surpresa", "Surprise", "dica-surpresa")] [InlineData("jogo5-tristeza", "Sadness", "dica-tristeza")]
+    [InlineData("jogo6-medo", "Fear", "dica-medo")]
+    [InlineData("alegria_deserto", "Joy", "dica-alegria")] [InlineData("surpresa_lake", "Surprise", "dica-surpresa")]
+    public void Holding_another_emotion_plays_the_hint(string cena, string emocao, string dica)
+    {
+        string outra = emocao == "Anger" ? "Joy" : "Anger";
+        var jogo = new Jogo(cena).Passos("face 45 Surprise=5 " + outra + "=90");
         Assert.False(jogo.Tocou(dica));
-        jogo.Passos("face 6 Anger=90");
-        Assert.True(jogo.Tocou(dica));
+        jogo.Passos("face 5 " + outra + "=90", "face 5 " + emocao + "=90");
+        Assert.Single(jogo.Linhas, linha => linha == "sound: " + dica);
     }
 
     [Theory] // J9

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
@@ -50,6 +52,29 @@ public class ServerTests
             Assert.Equal("3", Object.FindObjectOfType<status>().totalf.text);
             Assert.Equal("mapa-raiva: 1\nalegria: 2", Object.FindObjectOfType<stats2>().totalf.text);
         });
+    }
+
+    [Theory] // J15: each camera scene posts its 20th face frame, over https, with dots for decimals
+    [MemberData(nameof(CameraTests.CenasDaCamera), MemberType = typeof(CameraTests))]
+    public void A_camera_scene_posts_its_20th_face_frame_over_https(string cena)
+    {
+        var cultura = CultureInfo.CurrentCulture;
+        var virgula = (CultureInfo)CultureInfo.InvariantCulture.Clone(); // a device whose decimal separator is a comma
+        virgula.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = virgula;
+        try
+        {
+            ComServidor(servidor =>
+            {
+                var jogo = new Jogo(cena).Passos("face 20 Anger=80.5").Fim();
+                var registro = Assert.Single(servidor.Registros);
+                Assert.Equal(cena, registro["emocao"]);
+                Assert.Equal("80.50", registro["raiva"]);
+                Assert.Single(servidor.Formularios);
+                Assert.All(jogo.Linhas.Where(linha => linha.StartsWith("web: ")), linha => Assert.StartsWith("web: POST https://", linha));
+            });
+        }
+        finally { CultureInfo.CurrentCulture = cultura; }
     }
 
     [Fact] // J16

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Security.Policy;
 using Affdex;
 using UnityEngine;
@@ -52,7 +54,7 @@ public class baloes : Affdex.ImageResultsListener {
 	int limiar=0;
 	public string nome = string.Empty;
 	[SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
-	[SerializeField] private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+	[SerializeField] private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
 	public Affdex.FeaturePoint[] featurePointsList;
 
 	AudioSource source {
@@ -141,7 +143,7 @@ public class baloes : Affdex.ImageResultsListener {
 
 			if (debugFeatureViewer != null) 
 			{
-				debugFeatureViewer.ShowFace(faces[0]); 
+				debugFeatureViewer.ShowFace(faces.Values.First()); 
 			}
 
 			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor ) {
@@ -149,7 +151,7 @@ public class baloes : Affdex.ImageResultsListener {
 			} else {
 				textArea.fontSize = 12;
 			}
-			textArea.text = faces[0].ToString();
+			textArea.text = faces.Values.First().ToString();
 
 
 			textArea.CrossFadeColor (Color.white, 0.2f, true, false);
@@ -164,6 +166,7 @@ public class baloes : Affdex.ImageResultsListener {
 		{
 			int key = pair.Key;
 			Face face = pair.Value;
+			contador++;
 
 			face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
 			face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
@@ -172,12 +175,12 @@ public class baloes : Affdex.ImageResultsListener {
 			face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
 			face.Emotions.TryGetValue(Emotions.Fear, out Medo);
 
-			AlegriaData = Alegria.ToString("F2");
-			TristezaData = Tristeza.ToString("F2");
-			DesgostoData = Desgosto.ToString("F2");
-			MedoData = Medo.ToString("F2");
-			RaivaData = Raiva.ToString("F2");
-			SurpresaData = Surpresa.ToString("F2");
+			AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+			TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+			DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+			MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+			RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+			SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
 			EmocaoData = cena;
 			Paciente = nome;
 
@@ -191,6 +194,7 @@ public class baloes : Affdex.ImageResultsListener {
 			if (error==50) // TEMPO SEM OBSERVAÇÃO PARA MANDAR O AUDIO
 			{
 				playSound("draiva");
+				error++;
 			}
 
 			if(Raiva > Tristeza && Raiva > Desgosto  && Raiva > Surpresa && Raiva > Alegria && Raiva > Medo)

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Affdex;
@@ -212,7 +214,7 @@ public class pescaria : ImageResultsListener
 			var debugFeatureViewer = FindObjectOfType<DebugFeatureViewer>();
 			if (debugFeatureViewer != null)
 			{
-				debugFeatureViewer.ShowFace(faces[0]);
+				debugFeatureViewer.ShowFace(faces.Values.First());
 			}
 
 			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
@@ -224,7 +226,7 @@ public class pescaria : ImageResultsListener
 				textArea.fontSize = 12;
 			}
 
-			textArea.text = faces[0].ToString();
+			textArea.text = faces.Values.First().ToString();
 			textArea.CrossFadeColor(Color.white, 0.2f, true, false);
 		}
 		else
@@ -271,30 +273,30 @@ public class pescaria : ImageResultsListener
 
 
 
-			AlegriaData = Alegria.ToString("F2");
-			TristezaData = Tristeza.ToString("F2");
-			DesgostoData = Desgosto.ToString("F2");
-			MedoData = Medo.ToString("F2");
-			RaivaData = Raiva.ToString("F2");
-			SurpresaData = Surpresa.ToString("F2");
+			AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+			TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+			DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+			MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+			RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+			SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
 			EmocaoData = cena;
 			Paciente = nome;
 
 
-			smile = smile1.ToString("F2");
-			inerbrow = inerbrow1.ToString("F2");
-			browise = browise1.ToString("F2");
-			nose = nose1.ToString("F2");
-			uperlip = uperlip1.ToString("F2");
-			lipcorner = lipcorner1.ToString("F2");
-			chinrise = chinrise1.ToString("F2");
-			lippuker = lippuker1.ToString("F2");
-			lippress = lippress1.ToString("F2");
-			lipsucks = lipsucks1.ToString("F2");
-			moutopen = moutopen1.ToString("F2");
-			smike = smike1.ToString("F2");
-			eyeclose = eyeclose1.ToString("F2");
-			atention = atention1.ToString("F2");
+			smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+			inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture);
+			browise = browise1.ToString("F2", CultureInfo.InvariantCulture);
+			nose = nose1.ToString("F2", CultureInfo.InvariantCulture);
+			uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture);
+			lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture);
+			chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture);
+			lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture);
+			lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture);
+			lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture);
+			moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture);
+			smike = smike1.ToString("F2", CultureInfo.InvariantCulture);
+			eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture);
+			atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 
 
 
@@ -309,6 +311,7 @@ public class pescaria : ImageResultsListener
 			if (error == 50)
 			{
 				playSound("dalegria");
+				error++;
 			}
 			if (Alegria > Tristeza && Alegria > Desgosto && Alegria > Surpresa && Alegria > Raiva && Alegria > Medo)
 			{

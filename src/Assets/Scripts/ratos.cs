@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -120,7 +122,7 @@ public class ratos : ImageResultsListener
 
 			DebugFeatureViewer view = FindObjectOfType<DebugFeatureViewer>();
 			if (view != null) {
-				view.ShowFace(faces[0]);
+				view.ShowFace(faces.Values.First());
 			}
 
 
@@ -131,7 +133,7 @@ public class ratos : ImageResultsListener
 				textArea.fontSize = 12;
 			}
 
-			textArea.text = faces[0].ToString();
+			textArea.text = faces.Values.First().ToString();
 
 			textArea.CrossFadeColor(Color.white, 0.2f, true, false);
 
@@ -145,6 +147,7 @@ public class ratos : ImageResultsListener
 
             int faceId = pair.Key;
             Face face = pair.Value;
+            contador = contador + 1;
 			
 			face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
 			face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
@@ -153,12 +156,12 @@ public class ratos : ImageResultsListener
 			face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
 			face.Emotions.TryGetValue(Emotions.Fear, out Medo);
 
-			AlegriaData = Alegria.ToString("F2");
-			TristezaData = Tristeza.ToString("F2");
-			DesgostoData = Desgosto.ToString("F2");
-			MedoData = Medo.ToString("F2");
-			RaivaData = Raiva.ToString("F2");
-			SurpresaData = Surpresa.ToString("F2");
+			AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+			TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+			DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+			MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+			RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+			SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
 			EmocaoData = cena;
 			Paciente = nome;
 			if (contador == 20)
@@ -175,6 +178,7 @@ public class ratos : ImageResultsListener
 			if (error == 50)
 			{
 				playSound("ddesgosto");
+				error = error + 1;
 			}
 
 			if (Desgosto > Tristeza && Desgosto > Raiva && Desgosto > Alegria && Desgosto > Surpresa && Desgosto > Medo)

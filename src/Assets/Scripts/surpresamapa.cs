@@ -2,6 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine.SceneManagement;
 public class surpresamapa : Affdex.ImageResultsListener
 {
@@ -65,7 +67,7 @@ public class surpresamapa : Affdex.ImageResultsListener
     public string nome = string.Empty;
     [SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
     //coisas novas para mandar
-    [SerializeField] private string BASE_URL2 = "http://api.example/api/face_emotion3.php";
+    [SerializeField] private string BASE_URL2 = "https://api.example/api/face_emotion3.php";
     public float smile1;
     public float inerbrow1;
     public float browise1;
@@ -195,7 +197,7 @@ public class surpresamapa : Affdex.ImageResultsListener
 
             if (viewer != null)
             {
-                viewer.ShowFace(faces[0]);
+                viewer.ShowFace(faces.Values.First());
             }
             if ((Application.platform == RuntimePlatform.Android) || (Application.platform == RuntimePlatform.IPhonePlayer))
             {
@@ -206,7 +208,7 @@ public class surpresamapa : Affdex.ImageResultsListener
                 textArea.fontSize = 12;
             }
 
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false); //reset the text to fade in to white when we get a new frame
         }
         else
@@ -244,28 +246,28 @@ public class surpresamapa : Affdex.ImageResultsListener
             face.Expressions.TryGetValue(Affdex.Expressions.Attention, out atention1);
             face.Expressions.TryGetValue(Affdex.Expressions.LipSuck, out lipsucks1);
 
-            AlegriaData = Alegria.ToString("F2");
-            TristezaData = Tristeza.ToString("F2");
-            DesgostoData = Desgosto.ToString("F2");
-            MedoData = Medo.ToString("F2");
-            RaivaData = Raiva.ToString("F2");
-            SurpresaData = Surpresa.ToString("F2");
+            AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+            TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+            DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+            MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+            RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+            SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
             EmocaoData = cena;
             Paciente = nome;
-            smile = smile1.ToString("F2");
-            inerbrow = inerbrow1.ToString("F2");
-            browise = browise1.ToString("F2");
-            nose = nose1.ToString("F2");
-            uperlip = uperlip1.ToString("F2");
-            lipcorner = lipcorner1.ToString("F2");
-            chinrise = chinrise1.ToString("F2");
-            lippuker = lippuker1.ToString("F2");
-            lippress = lippress1.ToString("F2");
-            lipsucks = lipsucks1.ToString("F2");
-            moutopen = moutopen1.ToString("F2");
-            smike = smike1.ToString("F2");
-            eyeclose = eyeclose1.ToString("F2");
-            atention = atention1.ToString("F2");
+            smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+            inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture);
+            browise = browise1.ToString("F2", CultureInfo.InvariantCulture);
+            nose = nose1.ToString("F2", CultureInfo.InvariantCulture);
+            uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture);
+            lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture);
+            chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture);
+            lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture);
+            lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture);
+            lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture);
+            moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture);
+            smike = smike1.ToString("F2", CultureInfo.InvariantCulture);
+            eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture);
+            atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 
             if (contador == 20)
             {
@@ -277,6 +279,7 @@ public class surpresamapa : Affdex.ImageResultsListener
             if (error == 50)
             {
                 playSound("dsurpresa");
+                error = error + 1;
             }
             if (Surpresa > Tristeza && Surpresa > Desgosto && Surpresa > Alegria && Surpresa > Raiva && Surpresa > Medo)
             {

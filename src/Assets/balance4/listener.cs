@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,7 +82,7 @@ public class Listener : ImageResultsListener
 	public string atention;
 	private int limiar;
 	[SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
-	[SerializeField] private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+	[SerializeField] private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
 	public FeaturePoint[] featurePointsList;
 	public string nome = string.Empty;
 	AudioSource source { get { return GetComponent<AudioSource>(); } }		
@@ -176,14 +177,14 @@ public class Listener : ImageResultsListener
            // we continue onwards, as the camera might want to capture results from [onImageResults], to be stored / visualized elsewhere.
             var viewer = FindObjectOfType<DebugFeatureViewer>();
             if (viewer != null)
-                viewer.ShowFace(faces[0]);
+                viewer.ShowFace(faces.Values.First());
 
             if (Application.platform == RuntimePlatform.IPhonePlayer | Application.platform == RuntimePlatform.Android ) 
             textArea.fontSize = 36;
             else
              textArea.fontSize = 12;
 
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
 
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
         }
@@ -221,28 +222,28 @@ public class Listener : ImageResultsListener
 			currentFace.Expressions.TryGetValue(Expressions.Attention, out  atention1);
 			currentFace.Expressions.TryGetValue(Expressions.LipSuck, out  lipsucks1);
 
-			AlegriaData = Alegria.ToString("F2");
-			TristezaData = Tristeza.ToString("F2");
-			DesgostoData = Desgosto.ToString("F2");
-			MedoData = Medo.ToString("F2");
-			RaivaData = Raiva.ToString("F2");
-			SurpresaData = Surpresa.ToString("F2");
+			AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+			TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+			DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+			MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+			RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+			SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
 			EmocaoData = cena;
 			Paciente = nome;
-			smile = smile1.ToString("F2");
-			inerbrow = inerbrow1.ToString("F2"); 
-			browise = browise1.ToString("F2"); 
-			nose = nose1.ToString("F2"); 
-			uperlip = uperlip1.ToString("F2"); 
-			lipcorner = lipcorner1.ToString("F2"); 
-			chinrise = chinrise1.ToString("F2"); 
-			lippuker = lippuker1.ToString("F2"); 
-			lippress = lippress1.ToString("F2"); 
-			lipsucks = lipsucks1.ToString("F2"); 
-			moutopen = moutopen1.ToString("F2"); 
-			smike = smike1.ToString("F2"); 
-			eyeclose = eyeclose1.ToString("F2"); 
-			atention = atention1.ToString("F2");
+			smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+			inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture); 
+			browise = browise1.ToString("F2", CultureInfo.InvariantCulture); 
+			nose = nose1.ToString("F2", CultureInfo.InvariantCulture); 
+			uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture); 
+			lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture); 
+			chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture); 
+			lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture); 
+			lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture); 
+			lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture); 
+			moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture); 
+			smike = smike1.ToString("F2", CultureInfo.InvariantCulture); 
+			eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture); 
+			atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 			if (contador==20) 
 			{
 			StartCoroutine(Post(AlegriaData,TristezaData,DesgostoData,RaivaData,SurpresaData,MedoData,Paciente));
@@ -252,6 +253,7 @@ public class Listener : ImageResultsListener
 			if (error == 50)
 			{
 				playSound("dalegria");
+				error = error + 1;
 			}
              if (Alegria>Tristeza && Alegria>Desgosto && Alegria>Surpresa && Alegria>Raiva && Alegria>Medo)
     {

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -50,7 +52,7 @@ public class desgostomapa : ImageResultsListener
     public Sprite macaco;
     public Sprite transparencia;
    [SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID_DISGUST_MAP/formResponse";
-   [SerializeField] private string BASE_URL2 = "http://emotion-tracker.example/api/face_emotion3.php";
+   [SerializeField] private string BASE_URL2 = "https://emotion-tracker.example/api/face_emotion3.php";
    private string cena, AlegriaData, TristezaData, SurpresaData, DesgostoData, MedoData, RaivaData, EmocaoData; 
    public string nome = string.Empty;
 
@@ -192,7 +194,7 @@ public class desgostomapa : ImageResultsListener
             DebugFeatureViewer debugFeatureView = FindObjectOfType<DebugFeatureViewer>();
             if (debugFeatureView != null)
             {
-                debugFeatureView.ShowFace(faces[0]);
+                debugFeatureView.ShowFace(faces.Values.First());
             }
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
@@ -202,7 +204,7 @@ public class desgostomapa : ImageResultsListener
             {
                 textArea.fontSize = 12;
             }
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
         }
         else
@@ -244,29 +246,29 @@ public class desgostomapa : ImageResultsListener
             face.Expressions.TryGetValue(Expressions.Attention, out atention1);
             face.Expressions.TryGetValue(Expressions.LipSuck, out lipsucks1);
 
-               AlegriaData = Alegria.ToString("F2");
-               TristezaData = Tristeza.ToString("F2");
-               DesgostoData = Desgosto.ToString("F2");
-               MedoData = Medo.ToString("F2");
-               RaivaData = Raiva.ToString("F2");
-               SurpresaData = Surpresa.ToString("F2");
+               AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+               TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+               DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+               MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+               RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+               SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
                EmocaoData = cena;
                Paciente = nome;
 
-               smile = smile1.ToString("F2");
-               inerbrow = inerbrow1.ToString("F2");
-               browise = browise1.ToString("F2");
-               nose = nose1.ToString("F2");
-               uperlip = uperlip1.ToString("F2");
-               lipcorner = lipcorner1.ToString("F2");
-               chinrise = chinrise1.ToString("F2");
-               lippuker = lippuker1.ToString("F2");
-               lippress = lippress1.ToString("F2");
-               lipsucks = lipsucks1.ToString("F2");
-               moutopen = moutopen1.ToString("F2"); 
-               smike = smike1.ToString("F2");
-               eyeclose = eyeclose1.ToString("F2");
-               atention = atention1.ToString("F2");
+               smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+               inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture);
+               browise = browise1.ToString("F2", CultureInfo.InvariantCulture);
+               nose = nose1.ToString("F2", CultureInfo.InvariantCulture);
+               uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture);
+               lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture);
+               chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture);
+               lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture);
+               lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture);
+               lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture);
+               moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture); 
+               smike = smike1.ToString("F2", CultureInfo.InvariantCulture);
+               eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture);
+               atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 
 
                if (contador == 20)
@@ -280,6 +282,7 @@ public class desgostomapa : ImageResultsListener
             
             if(error == 50){
                 playSound("ddesgosto");
+                error++;
             }
 
             if (Desgosto > Tristeza && Desgosto > Raiva && Desgosto > Alegria && Desgosto > Surpresa && Desgosto > Medo)

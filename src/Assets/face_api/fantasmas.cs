@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -50,7 +52,7 @@ public class fantasmas : ImageResultsListener
     public Sprite vaga;
     public Sprite transparencia;
    [SerializeField] private string BASE_URL = "https://docs.google.com/forms/d/e/YOUR_FORM_ID_FEAR_GAME/formResponse";
-   [SerializeField] private string BASE_URL2 = "http://emotion-tracker.example/api/face_emotion3.php";
+   [SerializeField] private string BASE_URL2 = "https://emotion-tracker.example/api/face_emotion3.php";
    private string cena, AlegriaData, TristezaData, SurpresaData, DesgostoData, MedoData, RaivaData, EmocaoData; 
    public string nome = string.Empty;
    private int limiar; 
@@ -147,7 +149,7 @@ public class fantasmas : ImageResultsListener
             DebugFeatureViewer debugFeatureView = FindObjectOfType<DebugFeatureViewer>();
             if (debugFeatureView != null)
             {
-                debugFeatureView.ShowFace(faces[0]);
+                debugFeatureView.ShowFace(faces.Values.First());
             }
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
@@ -157,7 +159,7 @@ public class fantasmas : ImageResultsListener
             {
                 textArea.fontSize = 12;
             }
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
         }
         else
@@ -173,6 +175,7 @@ public class fantasmas : ImageResultsListener
             int FaceId = pair.Key;
 
             Face face = pair.Value;
+            contador++;
 
             face.Emotions.TryGetValue(Emotions.Joy, out Alegria);
             face.Emotions.TryGetValue(Emotions.Sadness, out Tristeza);
@@ -181,12 +184,12 @@ public class fantasmas : ImageResultsListener
             face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
             face.Emotions.TryGetValue(Emotions.Fear, out Medo);
 
-               AlegriaData = Alegria.ToString("F2");
-               TristezaData = Tristeza.ToString("F2");
-               DesgostoData = Desgosto.ToString("F2");
-               MedoData = Medo.ToString("F2");
-               RaivaData = Raiva.ToString("F2");
-               SurpresaData = Surpresa.ToString("F2");
+               AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+               TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+               DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+               MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+               RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+               SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
                EmocaoData = cena;
                Paciente = nome;
 
@@ -201,6 +204,7 @@ public class fantasmas : ImageResultsListener
             
             if(error == 50){
                 playSound("dmedo");
+                error++;
             }
 
             if (Medo > Tristeza && Medo > Raiva && Medo > Alegria && Medo > Surpresa && Medo > Desgosto)

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -139,7 +141,7 @@ public class tristezamapa : Affdex.ImageResultsListener
 
     // variaveis nossa api
     [SerializeField]
-    private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+    private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
     IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string EmocaoData, string Paciente,
     string smile, string inerbrow, string browise, string nose, string uperlip, string lipcorner, string chinrise,
     string lippuker, string lippress, string moutopen, string smike, string eyeclose, string atention, string lipsucks)
@@ -197,7 +199,7 @@ public class tristezamapa : Affdex.ImageResultsListener
             DebugFeatureViewer dbView = FindObjectOfType<DebugFeatureViewer>();
             if (dbView != null)
             {
-                dbView.ShowFace(faces[0]);
+                dbView.ShowFace(faces.Values.First());
             }
 
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
@@ -209,7 +211,7 @@ public class tristezamapa : Affdex.ImageResultsListener
             {
                 textArea.fontSize = 12;
             }
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
         }
         else
@@ -246,30 +248,30 @@ public class tristezamapa : Affdex.ImageResultsListener
             face.Expressions.TryGetValue(Expressions.LipSuck, out lipsucks1);
 
             // para enviar para o form do docs
-            AlegriaData = Alegria.ToString("F2");
-            TristezaData = Tristeza.ToString("F2");
-            DesgostoData = Desgosto.ToString("F2");
-            MedoData = Medo.ToString("F2");
-            RaivaData = Raiva.ToString("F2");
-            SurpresaData = Surpresa.ToString("F2");
+            AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+            TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+            DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+            MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+            RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+            SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
             EmocaoData = cena;
             Paciente = nome;
 
             // para enviar para nossa api
-            smile = smile1.ToString("F2");
-            inerbrow = inerbrow1.ToString("F2");
-            browise = browise1.ToString("F2");
-            nose = nose1.ToString("F2");
-            uperlip = uperlip1.ToString("F2");
-            lipcorner = lipcorner1.ToString("F2");
-            chinrise = chinrise1.ToString("F2");
-            lippuker = lippuker1.ToString("F2");
-            lippress = lippress1.ToString("F2");
-            lipsucks = lipsucks1.ToString("F2");
-            moutopen = moutopen1.ToString("F2");
-            smike = smike1.ToString("F2");
-            eyeclose = eyeclose1.ToString("F2");
-            atention = atention1.ToString("F2");
+            smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+            inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture);
+            browise = browise1.ToString("F2", CultureInfo.InvariantCulture);
+            nose = nose1.ToString("F2", CultureInfo.InvariantCulture);
+            uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture);
+            lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture);
+            chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture);
+            lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture);
+            lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture);
+            lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture);
+            moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture);
+            smike = smike1.ToString("F2", CultureInfo.InvariantCulture);
+            eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture);
+            atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 
             //20 = 1seg
             if (contador == 20)
@@ -283,6 +285,7 @@ public class tristezamapa : Affdex.ImageResultsListener
             if (error == 50)
             {
                 playSound("dtristeza");
+                error++;
             }
 
 

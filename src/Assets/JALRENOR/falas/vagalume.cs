@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -109,7 +111,7 @@ public class vagalume : Affdex.ImageResultsListener
 
     // variaveis nossa api
     [SerializeField]
-    private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+    private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
     IEnumerator Post2(string AlegriaData, string TristezaData, string DesgostoData, string RaivaData, string SurpresaData, string MedoData, string EmocaoData, string Paciente)
     {
         WWWForm form = new WWWForm();
@@ -150,7 +152,7 @@ public class vagalume : Affdex.ImageResultsListener
             DebugFeatureViewer dbView = FindObjectOfType<DebugFeatureViewer>();
             if (dbView != null)
             {
-                dbView.ShowFace(faces[0]);
+                dbView.ShowFace(faces.Values.First());
             }
 
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
@@ -162,7 +164,7 @@ public class vagalume : Affdex.ImageResultsListener
             {
                 textArea.fontSize = 12;
             }
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
         }
         else
@@ -173,6 +175,7 @@ public class vagalume : Affdex.ImageResultsListener
         {
             int id = pair.Key;
             Face face = pair.Value;
+            contador++;
 
 
 
@@ -186,12 +189,12 @@ public class vagalume : Affdex.ImageResultsListener
 
 
             // para enviar para o form do docs
-            AlegriaData = Alegria.ToString("F2");
-            TristezaData = Tristeza.ToString("F2");
-            DesgostoData = Desgosto.ToString("F2");
-            MedoData = Medo.ToString("F2");
-            RaivaData = Raiva.ToString("F2");
-            SurpresaData = Surpresa.ToString("F2");
+            AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+            TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+            DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+            MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+            RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+            SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
             EmocaoData = cena;
             Paciente = nome;
 
@@ -207,6 +210,7 @@ public class vagalume : Affdex.ImageResultsListener
             if (error == 50)
             {
                 playSound("dsurpresa");
+                error++;
             }
 
             if (Surpresa > Tristeza && Surpresa > Desgosto && Surpresa > Alegria && Surpresa > Raiva && Surpresa > Medo)

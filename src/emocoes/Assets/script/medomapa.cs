@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Affdex;
 using UnityEngine.UI;
@@ -71,7 +73,7 @@ public class medomapa : ImageResultsListener
     private string RaivaData;
 
     [SerializeField]
-    private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+    private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
     private string EmocaoData;
 
     public float smile1;
@@ -205,14 +207,14 @@ public class medomapa : ImageResultsListener
             DebugFeatureViewer Feature=GameObject.FindObjectOfType<DebugFeatureViewer>();
             if(Feature!=null)
             {
-                Feature.ShowFace(faces[0]);
+                Feature.ShowFace(faces.Values.First());
             }
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 textArea.fontSize = 36;
             else
                 textArea.fontSize = 12;
 
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
 
         }
@@ -253,29 +255,29 @@ public class medomapa : ImageResultsListener
             face.Expressions.TryGetValue(Expressions.Attention, out atention1);
             face.Expressions.TryGetValue(Expressions.LipSuck, out lipsucks1);
 
-            AlegriaData = Alegria.ToString("F2");
-            TristezaData = Tristeza.ToString("F2");
-            DesgostoData = Desgosto.ToString("F2");
-            MedoData = Medo.ToString("F2");
-            RaivaData = Raiva.ToString("F2");
-            SurpresaData = Surpresa.ToString("F2");
+            AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+            TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+            DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+            MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+            RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+            SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
             EmocaoData = cena;
             Paciente = nome;
 
-            smile = smile1.ToString("F2");
-            inerbrow = inerbrow1.ToString("F2");
-            browise = browise1.ToString("F2");
-            nose = nose1.ToString("F2");
-            uperlip = uperlip1.ToString("F2");
-            lipcorner = lipcorner1.ToString("F2");
-            chinrise = chinrise1.ToString("F2");
-            lippuker = lippuker1.ToString("F2");
-            lippress = lippress1.ToString("F2");
-            lipsucks = lipsucks1.ToString("F2");
-            moutopen = moutopen1.ToString("F2");
-            smike = smike1.ToString("F2");
-            eyeclose = eyeclose1.ToString("F2");
-            atention = atention1.ToString("F2");
+            smile = smile1.ToString("F2", CultureInfo.InvariantCulture);
+            inerbrow = inerbrow1.ToString("F2", CultureInfo.InvariantCulture);
+            browise = browise1.ToString("F2", CultureInfo.InvariantCulture);
+            nose = nose1.ToString("F2", CultureInfo.InvariantCulture);
+            uperlip = uperlip1.ToString("F2", CultureInfo.InvariantCulture);
+            lipcorner = lipcorner1.ToString("F2", CultureInfo.InvariantCulture);
+            chinrise = chinrise1.ToString("F2", CultureInfo.InvariantCulture);
+            lippuker = lippuker1.ToString("F2", CultureInfo.InvariantCulture);
+            lippress = lippress1.ToString("F2", CultureInfo.InvariantCulture);
+            lipsucks = lipsucks1.ToString("F2", CultureInfo.InvariantCulture);
+            moutopen = moutopen1.ToString("F2", CultureInfo.InvariantCulture);
+            smike = smike1.ToString("F2", CultureInfo.InvariantCulture);
+            eyeclose = eyeclose1.ToString("F2", CultureInfo.InvariantCulture);
+            atention = atention1.ToString("F2", CultureInfo.InvariantCulture);
 
             if (contador == 20)
             {
@@ -289,6 +291,7 @@ public class medomapa : ImageResultsListener
             {
 
                 playSound("dmedo");
+                error = error + 1;
 
             }
 

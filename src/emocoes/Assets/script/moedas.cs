@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Affdex;
 using UnityEngine.UI;
@@ -27,7 +29,7 @@ public class moedas : ImageResultsListener
     [SerializeField]
     private string BASE_URL = "https://docs.google.com/forms/d/e/FORM_ID_PLACEHOLDER/formResponse";
     [SerializeField]
-    private string BASE_URL2 = "http://emotions.example/api/face_emotion3.php";
+    private string BASE_URL2 = "https://emotions.example/api/face_emotion3.php";
 
     public float Alegria;
     public float Tristeza;
@@ -161,14 +163,14 @@ public class moedas : ImageResultsListener
             DebugFeatureViewer Feature=GameObject.FindObjectOfType<DebugFeatureViewer>();
             if(Feature!=null)
             {
-                Feature.ShowFace(faces[0]);
+                Feature.ShowFace(faces.Values.First());
             }
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 textArea.fontSize = 36;
             else
                 textArea.fontSize = 12;
 
-            textArea.text = faces[0].ToString();
+            textArea.text = faces.Values.First().ToString();
             textArea.CrossFadeColor(Color.white, 0.2f, true, false);
 
         }
@@ -184,6 +186,7 @@ public class moedas : ImageResultsListener
         {
             int key = pair.Key;
             Face face = pair.Value;
+            contador = contador + 1;
 
             
             face.Emotions.TryGetValue (Emotions.Joy, out Alegria);
@@ -193,12 +196,12 @@ public class moedas : ImageResultsListener
             face.Emotions.TryGetValue(Emotions.Anger, out Raiva);
             face.Emotions.TryGetValue(Emotions.Fear, out Medo);
             
-            AlegriaData = Alegria.ToString("F2");
-            TristezaData = Tristeza.ToString("F2");
-            DesgostoData = Desgosto.ToString("F2");
-            MedoData = Medo.ToString("F2");
-            RaivaData = Raiva.ToString("F2");
-            SurpresaData = Surpresa.ToString("F2");
+            AlegriaData = Alegria.ToString("F2", CultureInfo.InvariantCulture);
+            TristezaData = Tristeza.ToString("F2", CultureInfo.InvariantCulture);
+            DesgostoData = Desgosto.ToString("F2", CultureInfo.InvariantCulture);
+            MedoData = Medo.ToString("F2", CultureInfo.InvariantCulture);
+            RaivaData = Raiva.ToString("F2", CultureInfo.InvariantCulture);
+            SurpresaData = Surpresa.ToString("F2", CultureInfo.InvariantCulture);
             EmocaoData = cena;
             Paciente = nome;
 
@@ -214,6 +217,7 @@ public class moedas : ImageResultsListener
             {
 
                 playSound("dtristeza");
+                error = error + 1;
 
             }
 
