@@ -118,9 +118,10 @@ public class CameraTests
         Assert.Equal("transparencia", jogo.Imagem("banana1"));
         Assert.Equal("macaco", jogo.Imagem("macaco1"));
         Assert.Null(jogo.Imagem("banana2"));
-        jogo.Passos("face 250 " + emocao + "=90");
+        jogo.Passos("face 260 " + emocao + "=90");
         Assert.Equal("0", jogo.Texto("pontos"));
         Assert.Equal("macaco", jogo.Imagem("macaco6"));
+        ACenaMudaUmaVez(jogo);
         Assert.Equal(proxima, jogo.Fim().Cena);
     }
 
@@ -143,9 +144,16 @@ public class CameraTests
         var jogo = new Jogo(cena).Passos("face " + (quadros - 1) + " " + emocao + "=90");
         Assert.Equal("1", jogo.Texto("pontos"));
         Assert.NotNull(jogo.Imagem(item));
-        jogo.Passos("face " + emocao + "=90");
+        jogo.Passos("face " + emocao + "=90", "face 10 " + emocao + "=90");
         Assert.Equal("0", jogo.Texto("pontos"));
+        ACenaMudaUmaVez(jogo);
         Assert.Equal(fim, jogo.Fim().Cena);
+    }
+
+    // Frames held after the count start one scene change: its Fase2 logs the time as it starts to wait.
+    static void ACenaMudaUmaVez(Jogo jogo)
+    {
+        Assert.Single(jogo.Linhas, linha => linha.StartsWith("log: ") && char.IsDigit(linha[5]));
     }
 
     [Theory] // J13

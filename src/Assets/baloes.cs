@@ -229,7 +229,7 @@ public class baloes : Affdex.ImageResultsListener {
 				if(limiar >= 300) {
 					balao6.sprite = transparencia;
 					pontos.text = "0";
-					StartCoroutine(Fase2());
+					if (limiar == 300) { StartCoroutine(Fase2()); }
 					Fase2();
 
 				}

@@ -348,7 +348,7 @@ public class pescaria : ImageResultsListener
 				{
 					peixe6.sprite = transparencia;
 					pontos.text = "0";
-					StartCoroutine(Fase2());
+					if (limiar == 300) { StartCoroutine(Fase2()); }
 
 				}
 

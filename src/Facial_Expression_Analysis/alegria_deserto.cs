@@ -325,7 +325,7 @@ public class alegria_deserto : ImageResultsListener
                     banana6.sprite = transparencia;
                     michel6.sprite = transparencia;
                     pontos.text = "0";
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
                     Fase2();
                 }
             }

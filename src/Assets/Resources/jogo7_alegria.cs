@@ -303,7 +303,7 @@ public class jogo7_alegria : ImageResultsListener
                 {
 
                     pontos.text = "0";
-                    StartCoroutine(Fase2());
+                    if (limiar == 250) { StartCoroutine(Fase2()); }
                     Fase2();
                 }
             }

@@ -214,7 +214,7 @@ public class ratos : ImageResultsListener
 				{
 					rato6.sprite = transparencia;
 					pontos.text = "0";
-					StartCoroutine(Fase2());
+					if (limiar == 300) { StartCoroutine(Fase2()); }
 					Fase2();
 				}
 

@@ -29,7 +29,7 @@ public class stats2 : MonoBehaviour {
 			//that the high score is being displayed in.
 			totalf.text = hs_get.text;
 
-			string first = totalf.ToString();
+			string first = hs_get.text;
 			string[] splitString = first.Split(new string[] { "\n" }, StringSplitOptions.None);
 
 		}

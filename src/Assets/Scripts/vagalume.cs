@@ -254,7 +254,7 @@ public class vagalume : Affdex.ImageResultsListener
                     vagalume6.sprite = transparencia;
                     pontos.text = "0";
                     v6.sprite = vaga;
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
                     Fase2();
                 }
             }

@@ -319,7 +319,7 @@ public class desgostomapa : ImageResultsListener
                     banana6.sprite = transparencia;
                     macaco6.sprite = macaco;
                     pontos.text="0";
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
                     Fase2();
                 }
             }

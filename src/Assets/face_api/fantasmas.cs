@@ -241,7 +241,7 @@ public class fantasmas : ImageResultsListener
                     fantasma6.sprite = transparencia;
                     pontos.text="0";
                     v6.sprite = vaga;
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
                     Fase2();
                 }
             }

@@ -369,7 +369,7 @@ public class surpresa_lake : ImageResultsListener
 				banana6.sprite = transparencia;
 				michel6.sprite = transparencia;
 				pontos.text = "0";
-					StartCoroutine(Fase2());
+					if (limiar == 250) { StartCoroutine(Fase2()); }
 
 				}
 				

@@ -344,7 +344,7 @@ public class medomapa : ImageResultsListener
                     macaco6.sprite = macaco;
                     pontos.text = "0";
 
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
 
 
                 }

@@ -276,7 +276,7 @@ public class moedas : ImageResultsListener
                     pontos.text = "0";
                     
                     v6.sprite = vaga;
-                    StartCoroutine(Fase2());
+                    if (limiar == 300) { StartCoroutine(Fase2()); }
 
 
                 }
